@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using MagnetGo;
 
 namespace Valvono.MagnetGo
 {
@@ -314,7 +315,7 @@ namespace Valvono.MagnetGo
       currentActivity.Call("startActivity",jChooser);
       }
 
-      GPGSControl.instance.UnlockAchievement("YOUR_SHARE_ACHIEVEMENT_ID");
+      GPGSControl.instance.UnlockAchievement(GPGSIds.achievement_show_off);
 
       isCapturingScreen = false;
 
@@ -362,7 +363,7 @@ namespace Valvono.MagnetGo
 
       dadTalk.text = currentText;
 
-      GPGSControl.instance.UnlockAchievement("YOUR_DAD_ACHIEVEMENT_ID");
+      GPGSControl.instance.UnlockAchievement(GPGSIds.achievement_respect_your_dad);
     }
 
     private void WinkingEye(){
