@@ -65,7 +65,6 @@ public class GameObject : Object
   public Transform transform;
   public GameObject(string name) { this.name = name; AddComponent<Transform>(); all.Add(this); }
   public void SetActive(bool value) => active = value;
-  public bool activeSelf => active;
   public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
   public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
