@@ -88,16 +88,16 @@ namespace Valvono.MagnetGo
 
         // In the tutorial the gap is fixed at 2.075 and shifted 0.4 left below.
         float leftWidth = TutorialControl.instance == null ? Random.Range(0.5f,2.075f) : 2.075f;
-        float leftScale = leftElectric.transform.position.x + leftWidth;
+        float gapStart = leftElectric.transform.position.x + leftWidth;
         // The gap between the electric bars is always 2 units wide; the right bar starts where the
         // gap ends and stretches to fill the rest.
-        float magnetColWidth = leftScale + 2f;
-        float rightScale = rightElectric.transform.position.x - magnetColWidth;
+        float gapEnd = gapStart + 2f;
+        float rightWidth = rightElectric.transform.position.x - gapEnd;
 
         //Left
         leftElectric.size+=Vector2.right*leftWidth;
-        leftTower.position+=Vector3.right*leftScale;
-        leftSource.position+=Vector3.right*leftScale;
+        leftTower.position+=Vector3.right*gapStart;
+        leftSource.position+=Vector3.right*gapStart;
 
         if(TutorialControl.instance){
            leftElectric.size+=Vector2.left*0.4f;
@@ -106,9 +106,9 @@ namespace Valvono.MagnetGo
         }
 
         //Right
-        rightSource.position+=Vector3.right*magnetColWidth;
-        rightTower.position+=Vector3.right*magnetColWidth;
-        rightElectric.size+=Vector2.right*rightScale;
+        rightSource.position+=Vector3.right*gapEnd;
+        rightTower.position+=Vector3.right*gapEnd;
+        rightElectric.size+=Vector2.right*rightWidth;
 
       }
 
