@@ -33,7 +33,7 @@ namespace Valvono.MagnetGo
 		if(GameControl.instance.isOver){
 
 		  if(this.transform.position.y > 4.7f){
-		    // After game over the gate moves back up toward y 4.7 at speed/44 per frame.
+		    // After game over a gate above y 4.7 drifts down toward it at speed/44 per frame.
 		    this.transform.Translate(Vector3.down * speed/44);
 		  }
 
